@@ -1,13 +1,17 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Windows.Forms;
 using Xunit;
 using ZENBELIO.PROFINET.GSDML;
 using ZENBELIO.PROFINET.IODeviceCatalog;
+using ZENBELIO.Utilities;
 
 namespace GSDMLUpgrader.Tests
 {
     /// <summary>
-    /// Job 1: the devices offered.
+    /// Jobs 1 to 4: the devices offered, the upgrade selection dialog, the choice of another GSDML
+    /// file and the import of one.
     /// </summary>
     public class UpgradeSelectionTests : IDisposable
     {
@@ -61,10 +65,107 @@ namespace GSDMLUpgrader.Tests
             return devices;
         }
 
+        /// <summary>
+        /// Shows the upgrade dialog, lets act do what the user does, then presses the button.
+        /// </summary>
+        private SelectionResult ShowUpgradeDialog(Action<GSDMLUpgradeForm> act, string button)
+        {
+            Dialogs.WhenShown<GSDMLUpgradeForm>(form =>
+            {
+                act(form);
+                Dialogs.Find<Button>(form, button).PerformClick();
+            });
+            SelectionResult result = m_upgrader.ShowUpgradeDialog();
+            Dialogs.ThrowIfFailed();
+            return result;
+        }
+
+        private static ComboBox FileList(Form form)
+        {
+            return Dialogs.Find<ComboBox>(form, "NewGSDMLComboBox");
+        }
+
         [Fact]
         public void GetSelectedDevices_GivesTheCheckedDevicesAsNameAndParent()
         {
             Assert.Equal(new[] { "IO1;PLC1", "IO2;PLC1" }, SelectedDevices());
+        }
+
+        [Fact]
+        public void UpgradeDialog_OffersFilesOfTheSameDevice_AndReturnsTheButtonPressed()
+        {
+            string[] files = null;
+            string[] controllers = null;
+            SelectionResult result = ShowUpgradeDialog(form =>
+            {
+                files = FileList(form).Items.Cast<string>().ToArray();
+                controllers = Dialogs.Find<TreeView>(form, "DeviceListTreeView").Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray();
+            }, "OKButton");
+
+            Assert.Equal(SelectionResult.OK, result);
+            Assert.Equal(new[] { "A-2020.xml", "A-2021.xml" }, files);
+            Assert.Equal(new[] { "PLC1", "PLC2" }, controllers);
+            Assert.Equal(SelectionResult.Cancel, ShowUpgradeDialog(form => { }, "CancelButton"));
+        }
+
+        [Fact]
+        public void TickingDevicesAndControllers_ChangesTheSelection()
+        {
+            Tristate afterUntick = Tristate.False;
+            string[] afterUntickDevices = null;
+            string[] afterControllerUntick = null;
+            ShowUpgradeDialog(form =>
+            {
+                TreeNodeCollection controllers = Dialogs.Find<TreeView>(form, "DeviceListTreeView").Nodes;
+                controllers[0].Nodes[1].Checked = false;
+                afterUntick = ((TristateEnableTreeNode)controllers[0]).TristateChecked;
+                afterUntickDevices = SelectedDevices();
+                controllers[0].Checked = false;
+                afterControllerUntick = SelectedDevices();
+                controllers[1].Checked = true;
+            }, "OKButton");
+
+            Assert.Equal(Tristate.Indeterminate, afterUntick);
+            Assert.Equal(new[] { "IO1;PLC1" }, afterUntickDevices);
+            Assert.Empty(afterControllerUntick);
+            Assert.Equal(new[] { "IO3;PLC2" }, SelectedDevices());
+        }
+
+        [Fact]
+        public void ChoosingAnotherFile_ChangesTheFileId_AndAFileNoLongerThereFallsBack()
+        {
+            string afterUnknown = null;
+            ShowUpgradeDialog(form =>
+            {
+                FileList(form).SelectedItem = "A-2021.xml";
+                File.Delete(Path.Combine(m_catalog, "A-2020.xml"));
+                FileList(form).SelectedItem = "A-2020.xml";
+                afterUnknown = (string)FileList(form).SelectedItem;
+            }, "OKButton");
+
+            IGEFFileIdentifier fileId;
+            m_upgrader.GetFileID(out fileId);
+            Assert.Equal("A-2021.xml", fileId.Filename);
+            Assert.Equal("A-2021.xml", afterUnknown);
+        }
+
+        [Fact]
+        public void HaveGSDML_ImportsTheChosenFile_AndRefillsTheList()
+        {
+            string source = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(source);
+            WriteGsdml(source, "A-2022.xml", "0x0123", "0x0001");
+            string[] files = null;
+            ShowUpgradeDialog(form =>
+            {
+                Dialogs.AnswerFileDialog(Path.Combine(source, "A-2022.xml"));
+                Dialogs.Find<Button>(form, "HaveGSDMLButton").PerformClick();
+                files = FileList(form).Items.Cast<string>().ToArray();
+            }, "CancelButton");
+            Directory.Delete(source, true);
+
+            Assert.True(File.Exists(Path.Combine(m_catalog, "A-2022.xml")));
+            Assert.Equal(new[] { "A-2020.xml", "A-2021.xml", "A-2022.xml" }, files);
         }
     }
 }
