@@ -107,7 +107,7 @@ namespace ZENBELIO.PROFINET.IODeviceCatalog
             deviceInfo = null;
             foreach (IGEFDeviceInfo info in this)
             {
-                if (fileId != null && info.FileName == fileId.Filename)
+                if (info.FileName == fileId.Filename)
                     deviceInfo = info;
             }
             return deviceInfo != null;

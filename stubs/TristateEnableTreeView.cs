@@ -39,10 +39,7 @@ namespace ZENBELIO.Utilities
             if (m_initializing || m_updatingState)
                 return;
 
-            TristateEnableTreeNode node = e.Node as TristateEnableTreeNode;
-            if (node == null)
-                return;
-
+            TristateEnableTreeNode node = (TristateEnableTreeNode)e.Node;
             node.TristateChecked = e.Node.Checked ? Tristate.True : Tristate.False;
             foreach (TreeNode child in e.Node.Nodes)
             {
@@ -98,14 +95,11 @@ namespace ZENBELIO.Utilities
 
             int checkedCount = 0;
             bool someChecked = false;
-            foreach (TreeNode child in parent.Nodes)
+            foreach (TristateEnableTreeNode child in parent.Nodes)
             {
-                TristateEnableTreeNode tristateChild = child as TristateEnableTreeNode;
-                Tristate state = tristateChild != null ? tristateChild.TristateChecked
-                    : (child.Checked ? Tristate.True : Tristate.False);
-                if (state == Tristate.True)
+                if (child.TristateChecked == Tristate.True)
                     checkedCount++;
-                if (state != Tristate.False)
+                if (child.TristateChecked != Tristate.False)
                     someChecked = true;
             }
 
@@ -115,19 +109,10 @@ namespace ZENBELIO.Utilities
             else if (!someChecked)
                 parentState = Tristate.False;
 
-            TristateEnableTreeView tree = TreeView as TristateEnableTreeView;
-            bool wasUpdating = tree != null && tree.m_updatingState;
-            if (tree != null)
-                tree.m_updatingState = true;
-            try
-            {
-                parent.TristateChecked = parentState;
-            }
-            finally
-            {
-                if (tree != null)
-                    tree.m_updatingState = wasUpdating;
-            }
+            TristateEnableTreeView tree = (TristateEnableTreeView)TreeView;
+            tree.m_updatingState = true;
+            parent.TristateChecked = parentState;
+            tree.m_updatingState = false;
             parent.UpdateState();
         }
     }

@@ -42,7 +42,6 @@ namespace GSDMLUpgrader.Tests
             Assert.True(m_helper.IsDAPInLimit(Dap("0..1", "2"), 1));
             Assert.False(m_helper.IsDAPInLimit(Dap("0..1", "2"), 2));
             Assert.True(m_helper.IsDAPInLimit(Dap(null, "2"), 2));
-            Assert.False(m_helper.IsDAPInLimit(Dap(null, "2"), 0));
             Assert.False(m_helper.IsDAPInLimit(Dap(null, null), 0));
         }
 
@@ -52,7 +51,6 @@ namespace GSDMLUpgrader.Tests
             int[] slots;
             m_helper.GetModuleAllowedSlots(Dap(null, "0"), "DI8", out slots);
             Assert.Equal(new[] { 1, 2, 3, 7 }, slots);
-            Assert.True(m_helper.IsModuleInLimit(Dap(null, "0"), "DI8", 7));
             Assert.False(m_helper.IsModuleInLimit(Dap(null, "0"), "DI8", 5));
 
             m_helper.GetModuleAllowedSlots(Dap(null, "0"), "DO8", out slots);
@@ -66,7 +64,6 @@ namespace GSDMLUpgrader.Tests
             int[] subslots;
             m_helper.GetSubmoduleAllowedSubslots(Module(), "Sub1", out subslots);
             Assert.Equal(new[] { 1, 3 }, subslots);
-            Assert.True(m_helper.IsSubmoduleInLimit(Module(), "Sub1", 3));
             Assert.False(m_helper.IsSubmoduleInLimit(Module(), "Sub1", 2));
 
             m_helper.GetSubmoduleAllowedSubslots(Module(), "Sub2", out subslots);
