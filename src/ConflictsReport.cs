@@ -35,10 +35,10 @@ namespace GSDMLUpgrader
             // read can then find no entry for this id.
             m_nLastTargetId = nTargetId;
 
-            GSDMLUpgraderClass conflictsDialog = punkConflictsDialog as GSDMLUpgraderClass;
-            if (conflictsDialog != null)
+            GSDMLUpgraderClass upgrader = punkConflictsDialog as GSDMLUpgraderClass;
+            if (upgrader != null)
             {
-                string conflictReport = conflictsDialog.ConflictsDialog.GenerateConflictsReport();
+                string conflictReport = upgrader.ConflictsDialog.GenerateConflictsReport();
 
                 // A repeated id replaces the earlier report, so each target holds only its latest
                 // report.
