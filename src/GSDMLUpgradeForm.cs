@@ -199,12 +199,12 @@ namespace GSDMLUpgrader
         {
             if (deviceCatalog != null)
             {
-                // Assumes the catalog also implements IGEFFileManagement; otherwise callForward is
+                // Assumes the catalog also implements IGEFFileManagement; otherwise fileManagement is
                 // null and the call throws.
-                IGEFFileManagement callForward = deviceCatalog as IGEFFileManagement;
+                IGEFFileManagement fileManagement = deviceCatalog as IGEFFileManagement;
 
                 System.Windows.Forms.DialogResult result;
-                callForward.ImportFile(out result);
+                fileManagement.ImportFile(out result);
                 if (result == DialogResult.OK)
                 {
                     // The list is cleared first because FillGSDMLList only appends, so refilling
