@@ -431,25 +431,23 @@ namespace GSDMLUpgrader
 
             // This reuses the single dialog built in the constructor rather than making a new one,
             // so the messages added earlier are shown.
-            ConflictsForm dlg = ConflictsDialog;
+
+            // Expand all nodes
+            conflictsDialog.DeviceConflictsListTreeView.ExpandAll();
+
+            // Sort the list
+            conflictsDialog.DeviceConflictsListTreeView.Sort();
+
+            // Generate a default message if needed.
+            conflictsDialog.GenerateDefaultMessageIfNeeded();
+
+            // Allow proceed or not?
+            conflictsDialog.AllowProceedButton(allowProceed);
+
+            // Show the dialog
+            if (conflictsDialog.ShowDialog(FrameworxPointers.GetFrameworxWindow()) == DialogResult.OK)
             {
-                // Expand all nodes
-                dlg.DeviceConflictsListTreeView.ExpandAll();
-
-                // Sort the list
-                dlg.DeviceConflictsListTreeView.Sort();
-
-                // Generate a default message if needed.
-                dlg.GenerateDefaultMessageIfNeeded();
-
-                // Allow proceed or not?
-                dlg.AllowProceedButton(allowProceed);
-
-                // Show the dialog
-                if (dlg.ShowDialog(FrameworxPointers.GetFrameworxWindow()) == DialogResult.OK)
-                {
-                    dialogResult = SelectionResult.OK;
-                }
+                dialogResult = SelectionResult.OK;
             }
 
             return dialogResult;
