@@ -9,7 +9,7 @@ using Xunit;
 namespace GSDMLUpgrader.Tests
 {
     /// <summary>
-    /// Jobs 5 to 8: conflict messages, the conflicts dialog, Save Log and the host's report.
+    /// Conflict messages, the conflicts dialog, Save Log and the host's report.
     /// </summary>
     public class ConflictsTests
     {

@@ -6,7 +6,7 @@ using ZENBELIO.PROFINET.GSDML.V2_2;
 namespace GSDMLUpgrader.Tests
 {
     /// <summary>
-    /// Job 9: the slot-limit helper, with the proxies the host makes around its GSDML items.
+    /// The slot-limit helper, with the proxies the host makes around its GSDML items.
     /// </summary>
     public class SlotLimitTests
     {

@@ -10,8 +10,8 @@ using ZENBELIO.Utilities;
 namespace GSDMLUpgrader.Tests
 {
     /// <summary>
-    /// Jobs 1 to 4: the devices offered, the upgrade selection dialog, the choice of another GSDML
-    /// file and the import of one.
+    /// The devices offered, the upgrade selection dialog, the choice of another GSDML file and the
+    /// import of one.
     /// </summary>
     public class UpgradeSelectionTests : IDisposable
     {
