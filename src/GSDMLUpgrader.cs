@@ -183,11 +183,9 @@ namespace GSDMLUpgrader
         /// </summary>
         ~GSDMLUpgraderClass()
         {
-            // Runs on the finalizer thread, so the wrapped COM references and the conflicts dialog,
-            // hidden but kept after ShowDialog, are released only when the garbage collector
-            // collects this object.
+            // Runs on the finalizer thread, so the wrapped COM references are released only when
+            // the garbage collector collects this object.
             DisposeWrappedObjects();
-            conflictsDialog.Dispose();
         }
 
         /// <summary>

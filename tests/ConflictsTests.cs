@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
-using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -134,30 +133,6 @@ namespace GSDMLUpgrader.Tests
 
             report.Prepare(new object(), 8);
             Assert.Throws<KeyNotFoundException>(() => report.Report);
-        }
-
-        [Fact]
-        public void ReleasedUpgrader_DisposesItsShownConflictsDialog()
-        {
-            bool[] disposed = new bool[1];
-            // The upgrader lives on a thread of its own, so that no stale slot of this stack
-            // keeps it from the garbage collector.
-            Thread thread = new Thread(() => ShowConflictsDialogOfReleasedUpgrader(disposed));
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            thread.Join();
-            GC.Collect();
-            GC.WaitForPendingFinalizers();
-
-            Assert.True(disposed[0]);
-        }
-
-        private static void ShowConflictsDialogOfReleasedUpgrader(bool[] disposed)
-        {
-            GSDMLUpgraderClass upgrader = new GSDMLUpgraderClass();
-            upgrader.ConflictsDialog.Disposed += delegate { disposed[0] = true; };
-            Dialogs.WhenShown<ConflictsForm>(form => form.Close());
-            upgrader.ShowConflictsDialog(false);
         }
     }
 }
