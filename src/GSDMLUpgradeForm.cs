@@ -199,8 +199,8 @@ namespace GSDMLUpgrader
         {
             if (deviceCatalog != null)
             {
-                // Assumes the catalog also implements IGEFFileManagement; otherwise fileManagement is
-                // null and the call throws.
+                // Assumes the catalog also implements IGEFFileManagement; otherwise fileManagement
+                // is null and the call throws.
                 IGEFFileManagement fileManagement = deviceCatalog as IGEFFileManagement;
 
                 System.Windows.Forms.DialogResult result;
